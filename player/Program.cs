@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Scripts.Interface;
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// Does Unity's part for one game: builds its scene, starts it, and takes typed commands:
+    /// click &lt;path&gt;, wait &lt;seconds&gt;, show. Prints the game's log, the sounds that play and, when it ends, its outcome.
+    /// </summary>
+    public static class Program
+    {
+        public static readonly Dictionary<string, Func<Func<GameResult>>> Games = new Dictionary<string, Func<Func<GameResult>>>
+        {
+            ["DinoMarkGame"] = Game1.Build,
+            ["ObjectSubstractionCalcGame"] = Game10.Build,
+            ["BalloonWordGame"] = Game11.Build,
+            ["BalanceGlassCountGame"] = Game12.Build,
+        };
+
+        /// <summary>Builds the game's scene and runs its first frame; returns what reads its result.</summary>
+        public static Func<GameResult> Start(string game, int seed)
+        {
+            EngineHost.Clear();
+            UnityEngine.Random.InitState(seed);
+            Func<GameResult> result = null;
+            EngineHost.Load(() => result = Games[game]());
+            EngineHost.Step(EngineHost.FrameTime);
+            return result;
+        }
+
+        /// <summary>Runs one command; returns what it prints of its own.</summary>
+        public static string Command(string line)
+        {
+            string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            switch (words.FirstOrDefault())
+            {
+                case "click":
+                    GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
+                    if (target == null) return "no active object at " + (words.Length > 1 ? words[1] : "(no path)");
+                    EngineHost.Click(target);
+                    EngineHost.Step(EngineHost.FrameTime);
+                    return null;
+                case "wait":
+                    if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+                        return "wait takes a number of seconds";
+                    EngineHost.Step(seconds);
+                    return null;
+                case "show":
+                    return string.Join("\n", EngineHost.Roots.Select(go => Tree(go, "")));
+                case null:
+                    return null;
+                default:
+                    return "commands: click <path>, wait <seconds>, show";
+            }
+        }
+
+        private static string Tree(GameObject go, string indent)
+        {
+            string line = indent + go.name + " " + go.transform.position;
+            SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+            if (sprite != null && sprite.color.a < 1) line += FormattableString.Invariant($" alpha {sprite.color.a:0.00}");
+            Rigidbody2D body = go.GetComponent<Rigidbody2D>();
+            if (body != null) line += FormattableString.Invariant($" rotation {body.rotation:0.0}");
+            var children = Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).gameObject).Where(c => c.activeSelf);
+            return string.Join("\n", children.Select(c => Tree(c, indent + "  ")).Prepend(line));
+        }
+
+        public static int Main(string[] args)
+        {
+            if (args.Length < 1 || !Games.ContainsKey(args[0]))
+            {
+                Console.WriteLine("usage: player <game> [seed]; games: " + string.Join(", ", Games.Keys));
+                return 2;
+            }
+            Func<GameResult> result = Start(args[0], args.Length > 1 ? int.Parse(args[1]) : Environment.TickCount);
+            string line;
+            while (result() == null && (line = Console.ReadLine()) != null)
+            {
+                string output = Command(line);
+                if (output != null) Console.WriteLine(output);
+            }
+            Console.WriteLine(result() == null ? "(game still running)" : "GAME OVER: " + result());
+            return 0;
+        }
+    }
+}
