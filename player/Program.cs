@@ -19,6 +19,10 @@ namespace Player
             ["ObjectSubstractionCalcGame"] = Game10.Build,
             ["BalloonWordGame"] = Game11.Build,
             ["BalanceGlassCountGame"] = Game12.Build,
+            ["FruitCalcGame"] = Game13.Build,
+            ["MouseIcecreamGame"] = Game14.Build,
+            ["LetterPaperGame"] = Game15.Build,
+            ["BeeGoferNeighborNumberGame"] = Game16.Build,
         };
 
         /// <summary>Builds the game's scene and runs its first frame; returns what reads its result.</summary>
@@ -62,6 +66,7 @@ namespace Player
         {
             string line = indent + go.name + " " + go.transform.position;
             SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+            if (sprite?.sprite != null) line += " sprite " + sprite.sprite.name;
             if (sprite != null && sprite.color.a < 1) line += FormattableString.Invariant($" alpha {sprite.color.a:0.00}");
             Rigidbody2D body = go.GetComponent<Rigidbody2D>();
             if (body != null) line += FormattableString.Invariant($" rotation {body.rotation:0.0}");

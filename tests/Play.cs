@@ -14,11 +14,17 @@ namespace Tests
     public class Play
     {
         public readonly Func<GameResult> Result;
+        private readonly System.IO.StringWriter printed = new System.IO.StringWriter();
 
         public Play(string game, int seed = 1)
         {
+            Console.SetOut(printed);
             Result = Program.Start(game, seed);
         }
+
+        /// <summary>The last voice heard (sounds other than the good and bad effects).</summary>
+        public string Heard() => printed.ToString().Split('\n').Select(l => l.Trim())
+            .Last(l => l.StartsWith("[sound] ") && l != "[sound] good" && l != "[sound] bad").Substring(8);
 
         public Play Click(params string[] paths)
         {

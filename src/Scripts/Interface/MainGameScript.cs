@@ -20,26 +20,28 @@ namespace Scripts.Interface
     {
         public enum GameState { LOSE, WIN }
 
-        public GameResult Result { get; private set; }
-
-        private int questions, goodAnswers, badAnswers;
+        private readonly GameResult result = new GameResult();
         private readonly HashSet<T> badAnswersOfQuestion = new HashSet<T>();
+        private bool ended;
+
+        /// <summary>Null until the game ends; the counts go on to the end of the answer that ended it.</summary>
+        public GameResult Result => ended ? result : null;
 
         public void RegisterQuestion(bool log = true)
         {
-            questions++;
+            result.questions++;
             badAnswersOfQuestion.Clear();
-            if (log) Debug.Log("Question " + questions);
+            if (log) Debug.Log("Question " + result.questions);
         }
 
         public void RegisterAnswer(bool good, T answer)
         {
             if (good)
             {
-                goodAnswers++;
+                result.goodAnswers++;
                 return;
             }
-            badAnswers++;
+            result.badAnswers++;
             badAnswersOfQuestion.Add(answer);
         }
 
@@ -52,8 +54,9 @@ namespace Scripts.Interface
 
         public void die(GameOutcome outcome)
         {
-            if (Result != null) return;
-            Result = new GameResult { outcome = outcome, questions = questions, goodAnswers = goodAnswers, badAnswers = badAnswers };
+            if (ended) return;
+            ended = true;
+            result.outcome = outcome;
         }
     }
 }
