@@ -16,6 +16,10 @@ namespace Player
         public static readonly Dictionary<string, Func<Func<GameResult>>> Games = new Dictionary<string, Func<Func<GameResult>>>
         {
             ["DinoMarkGame"] = Game1.Build,
+            ["LogicShapeGame"] = Game6.Build,
+            ["BubuImageLetterGame"] = Game7.Build,
+            ["CrayonsCalcGame"] = Game8.Build,
+            ["FindGoodBankGame"] = Game9.Build,
             ["ObjectSubstractionCalcGame"] = Game10.Build,
             ["BalloonWordGame"] = Game11.Build,
             ["BalanceGlassCountGame"] = Game12.Build,
