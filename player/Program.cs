@@ -9,13 +9,14 @@ namespace Player
 {
     /// <summary>
     /// Does Unity's part for one game: builds its scene, starts it, and takes typed commands:
-    /// click &lt;path&gt;, wait &lt;seconds&gt;, show. Prints the game's log, the sounds that play and, when it ends, its outcome.
+    /// click &lt;path&gt; [n], wait &lt;seconds&gt;, show. Prints the game's log, the sounds that play and, when it ends, its outcome.
     /// </summary>
     public static class Program
     {
         public static readonly Dictionary<string, Func<Func<GameResult>>> Games = new Dictionary<string, Func<Func<GameResult>>>
         {
             ["DinoMarkGame"] = Game1.Build,
+            ["DinoEggGame"] = Game2.Build,
             ["LogicShapeGame"] = Game6.Build,
             ["BubuImageLetterGame"] = Game7.Build,
             ["CrayonsCalcGame"] = Game8.Build,
@@ -27,6 +28,8 @@ namespace Player
             ["MouseIcecreamGame"] = Game14.Build,
             ["LetterPaperGame"] = Game15.Build,
             ["BeeGoferNeighborNumberGame"] = Game16.Build,
+            ["FlowerBeeShapeGame"] = Game17.Build,
+            ["SeasonsGame"] = Game18.Build,
         };
 
         /// <summary>Builds the game's scene and runs its first frame; returns what reads its result.</summary>
@@ -43,12 +46,14 @@ namespace Player
         /// <summary>Runs one command; returns what it prints of its own.</summary>
         public static string Command(string line)
         {
-            string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             switch (words.FirstOrDefault())
             {
                 case "click":
-                    GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
-                    if (target == null) return "no active object at " + (words.Length > 1 ? words[1] : "(no path)");
+                    GameObject target = words.Length == 2 ? GameObject.Find(words[1])
+                        : words.Length == 3 && int.TryParse(words[2], out int n) ? Shown().Where(go => go.Path.EndsWith("/" + words[1]) || go.Path == words[1]).ElementAtOrDefault(n - 1)
+                        : null;
+                    if (target == null) return "no such active object: " + string.Join(" ", words.Skip(1));
                     EngineHost.Click(target);
                     EngineHost.Step(EngineHost.FrameTime);
                     return null;
@@ -58,24 +63,30 @@ namespace Player
                     EngineHost.Step(seconds);
                     return null;
                 case "show":
-                    return string.Join("\n", EngineHost.Roots.Select(go => Tree(go, "")));
+                    return string.Join("\n", Shown().Select(Line));
                 case null:
                     return null;
                 default:
-                    return "commands: click <path>, wait <seconds>, show";
+                    return "commands: click <path> [n], wait <seconds>, show";
             }
         }
 
-        private static string Tree(GameObject go, string indent)
+        // the active objects in play, each root followed by its active children, depth first
+        private static IEnumerable<GameObject> Shown() => EngineHost.Roots.SelectMany(Descendants);
+
+        private static IEnumerable<GameObject> Descendants(GameObject go) =>
+            Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).gameObject)
+                .Where(child => child.activeSelf).SelectMany(Descendants).Prepend(go);
+
+        private static string Line(GameObject go)
         {
-            string line = indent + go.name + " " + go.transform.position;
+            string line = new string(' ', 2 * go.Path.Count(c => c == '/')) + go.name + " " + go.transform.position;
             SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
             if (sprite?.sprite != null) line += " sprite " + sprite.sprite.name;
             if (sprite != null && sprite.color.a < 1) line += FormattableString.Invariant($" alpha {sprite.color.a:0.00}");
             Rigidbody2D body = go.GetComponent<Rigidbody2D>();
             if (body != null) line += FormattableString.Invariant($" rotation {body.rotation:0.0}");
-            var children = Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).gameObject).Where(c => c.activeSelf);
-            return string.Join("\n", children.Select(c => Tree(c, indent + "  ")).Prepend(line));
+            return line;
         }
 
         public static int Main(string[] args)
