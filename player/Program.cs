@@ -17,6 +17,9 @@ namespace Player
         {
             ["DinoMarkGame"] = Game1.Build,
             ["DinoEggGame"] = Game2.Build,
+            ["MemoryShapeGame"] = Game3.Build,
+            ["CastleMathGame"] = Game4.Build,
+            ["RoboNumberSortGame"] = Game5.Build,
             ["LogicShapeGame"] = Game6.Build,
             ["BubuImageLetterGame"] = Game7.Build,
             ["CrayonsCalcGame"] = Game8.Build,
