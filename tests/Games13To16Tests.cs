@@ -10,8 +10,6 @@ namespace Tests
 {
     public class Games13To16Tests
     {
-        private static int Lives() => Find<LifeHUD>("Lives").lifes.Count(l => l.activeSelf);
-
         [Fact]
         public void FruitCalcGameIsWonByPickingTheResult()
         {

@@ -12,8 +12,6 @@ namespace Tests
 {
     public class Games2And17And18Tests
     {
-        private static int Lives() => Find<LifeHUD>("Lives").lifes.Count(l => l.activeSelf);
-
         [Fact]
         public void DinoEggGameIsWonBySelectingAllTheEggsOfTheKindAsked()
         {

@@ -11,8 +11,6 @@ namespace Tests
 {
     public class Games6To9Tests
     {
-        private static int Lives() => Find<LifeHUD>("Lives").lifes.Count(l => l.activeSelf);
-
         private static (uint type, uint kind) Look(ObjectSequence shape) => (shape.CurrentChildIndex, shape.GetCurrentSavedComponent<ObjectSequence>().CurrentChildIndex);
 
         [Fact]

@@ -85,7 +85,7 @@ namespace Tests
             var play = new Play("BalanceGlassCountGame");
             play.Click("Glass1", "Glass2", "Glass3", "Glass4", "Glass5", "Glass6", "Glass7");
             play.Click("Check", "Check", "RightGlass7", "Check");
-            Assert.Equal(1, Find<EduUtils.GameUtil.LifeHUD>("Lives").lifes.Count(l => l.activeSelf));
+            Assert.Equal(1, Lives());
         }
     }
 }

@@ -44,6 +44,8 @@ namespace Tests
 
         public static bool Shown(string path) => GameObject.Find(path) != null;
 
+        public static int Lives() => Find<EduUtils.GameUtil.LifeHUD>("Lives").lifes.Count(l => l.activeSelf);
+
         /// <summary>Plays rounds until the game ends; fails if it does not within the given number.</summary>
         public GameResult Until(int rounds, Action round)
         {

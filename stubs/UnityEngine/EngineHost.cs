@@ -122,7 +122,7 @@ namespace UnityEngine
         {
             now += FrameTime;
             Component[] live = objects.Where(go => go.InPlay && go.activeInHierarchy)
-                .SelectMany(go => go.components).Where(c => c is not Behaviour b || b.enabled).ToArray();
+                .SelectMany(go => go.components).ToArray();
             foreach (Component c in live)
             {
                 if (c.started || !c) continue;

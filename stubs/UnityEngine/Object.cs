@@ -26,8 +26,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public override string ToString() => name;
-
         public static T Instantiate<T>(T original) where T : Object
         {
             Transform source = original is GameObject go ? go.transform : ((Component)(Object)original).transform;
@@ -111,10 +109,6 @@ namespace UnityEngine
                 foreach (Transform child in go.transform.children.ToArray()) Destroy(child.gameObject);
                 go.transform.Attach(null);
                 EngineHost.objects.Remove(go);
-            }
-            else if (obj is Component c)
-            {
-                c.gameObject.components.Remove(c);
             }
             obj.destroyed = true;
         }
@@ -207,7 +201,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
     }
 
     public class Transform : Component
@@ -219,7 +212,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Quaternion rotation = Quaternion.identity;
 
-        public Transform parent { get => _parent; set => SetParent(value); }
+        public Transform parent => _parent;
         public int childCount => children.Count;
 
         public Vector3 position
@@ -254,8 +247,5 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled = true;
-    }
+    public class Behaviour : Component { }
 }

@@ -57,7 +57,6 @@ namespace UnityEngine
 
         public static void InitState(int seed) { random = new System.Random(seed); }
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : random.Next(minInclusive, maxExclusive);
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)random.NextDouble() * (maxInclusive - minInclusive);
         public static float value => (float)random.NextDouble();
     }
 

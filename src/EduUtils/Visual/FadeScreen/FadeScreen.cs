@@ -12,17 +12,13 @@ namespace EduUtils.Visual.FadeScreen
         public delegate void FadeEventHandler(FadeScreen target, FadeState state);
         public event FadeEventHandler FadeEvent;
 
-        public FadeState state;
-
         public static FadeScreen CreateFadeScreen(FadeState start, string sortingLayer)
         {
             var go = new GameObject("FadeScreen");
             SpriteRenderer cover = go.AddComponent<SpriteRenderer>();
             cover.sortingLayerName = sortingLayer;
             cover.color = new Color(0, 0, 0, start == FadeState.INVISIBLE ? 0 : 1);
-            FadeScreen screen = go.AddComponent<FadeScreen>();
-            screen.state = start;
-            return screen;
+            return go.AddComponent<FadeScreen>();
         }
 
         /// <summary>Covers the screen in fadeTime, stays covered for waitTime, then uncovers in fadeTime.</summary>
@@ -36,20 +32,14 @@ namespace EduUtils.Visual.FadeScreen
             SpriteRenderer cover = GetComponent<SpriteRenderer>();
             cover.DOFade(1, fadeTime);
             yield return new WaitForSeconds(fadeTime);
-            SetState(FadeState.VISIBLE);
+            FadeEvent?.Invoke(this, FadeState.VISIBLE);
             yield return new WaitForSeconds(waitTime / 2);
-            SetState(FadeState.PARTIAL1);
+            FadeEvent?.Invoke(this, FadeState.PARTIAL1);
             yield return new WaitForSeconds(waitTime / 2);
-            SetState(FadeState.OVEREND);
+            FadeEvent?.Invoke(this, FadeState.OVEREND);
             cover.DOFade(0, fadeTime);
             yield return new WaitForSeconds(fadeTime);
-            SetState(FadeState.INVISIBLE);
-        }
-
-        private void SetState(FadeState newState)
-        {
-            state = newState;
-            FadeEvent?.Invoke(this, newState);
+            FadeEvent?.Invoke(this, FadeState.INVISIBLE);
         }
     }
 }
