@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using EduUtils.GameUtil;
+using EduUtils.Sound;
 using EduUtils.Visual;
 using EduUtils.Visual.FadeScreen;
 using MathUtil;
@@ -98,6 +99,37 @@ namespace Tests
             Assert.Equal(new[] { false, false, true }, seq.children.Select(c => c.activeSelf));
             Assert.NotNull(seq.GetCurrentSavedComponent<LifeHUD>());
             Assert.Null(seq.GetSavedComponentAt<LifeHUD>(0));
+        }
+
+        [Fact]
+        public void NumberDisplayShowsEachDigitAndHidesALeadingZero()
+        {
+            ObjectSequenceNumberDisplay display = new GameObject("Number").AddComponent<ObjectSequenceNumberDisplay>();
+            display.digits = Enumerable.Range(0, 2).Select(d =>
+            {
+                ObjectSequence digit = new GameObject("Digit" + d).AddComponent<ObjectSequence>();
+                digit.children = Enumerable.Range(0, 10).Select(n => new GameObject(n.ToString())).ToArray();
+                return digit;
+            }).ToArray();
+            display.currentNumber = 10;
+            Assert.Equal((true, 1u, 0u), (display.digits[0].gameObject.activeSelf, display.digits[0].CurrentChildIndex, display.digits[1].CurrentChildIndex));
+            display.currentNumber = 7;
+            Assert.Equal((false, 7u), (display.digits[0].gameObject.activeSelf, display.digits[1].CurrentChildIndex));
+        }
+
+        [Fact]
+        public void SoundsPlayForTheirLengthAndAResetGivesANewManager()
+        {
+            SoundManager.reset();
+            SoundManager manager = SoundManager.getInstance();
+            List<SoundClip> words = manager.addSounds(new[] { new AudioClip("sun", 1), new AudioClip("moon", 1) }, "VOICE");
+            manager.Play(manager.getLayerByName("VOICE").getSoundByName("moon"));
+            Assert.Equal(new AudibleSound[] { words[1] }, manager.getAudibleSoundsByLayer("VOICE"));
+            EngineHost.Step(1.1f);
+            Assert.False(manager.IsPlaying(words[1]));
+            SoundManager.reset();
+            Assert.NotSame(manager, SoundManager.getInstance());
+            Assert.Null(SoundManager.getInstance().getLayerByName("VOICE").getSoundByName("sun"));
         }
 
         [Fact]
