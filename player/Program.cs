@@ -54,7 +54,7 @@ namespace Player
             {
                 case "click":
                     GameObject target = words.Length == 2 ? GameObject.Find(words[1])
-                        : words.Length == 3 && int.TryParse(words[2], out int n) ? Shown().Where(go => go.Path.EndsWith("/" + words[1]) || go.Path == words[1]).ElementAtOrDefault(n - 1)
+                        : words.Length == 3 && int.TryParse(words[2], out int n) ? Shown().Where(go => go.IsAt(words[1])).ElementAtOrDefault(n - 1)
                         : null;
                     if (target == null) return "no such active object: " + string.Join(" ", words.Skip(1));
                     EngineHost.Click(target);

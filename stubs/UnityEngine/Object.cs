@@ -182,11 +182,12 @@ namespace UnityEngine
 
         public string Path => transform.parent == null ? name : transform.parent.gameObject.Path + "/" + name;
 
-        // the active object in play whose path is, or ends with, the given one
+        /// <summary>Whether the object's path is, or ends with, the given one.</summary>
+        public bool IsAt(string path) => Path == path || Path.EndsWith("/" + path);
+
         public static GameObject Find(string path)
         {
-            return EngineHost.objects.FirstOrDefault(go => go.InPlay && go.activeInHierarchy
-                && (go.Path == path || go.Path.EndsWith("/" + path)));
+            return EngineHost.objects.FirstOrDefault(go => go.InPlay && go.activeInHierarchy && go.IsAt(path));
         }
     }
 
