@@ -23,10 +23,14 @@ namespace Player
             Obj(name, parent, x, y).AddComponent<T>();
 
         /// <summary>An object sequence (or a subclass) whose children are new objects of these names, showing the first.</summary>
-        public static T Seq<T>(string name, GameObject parent, float x, float y, params string[] childNames) where T : ObjectSequence, new()
+        public static T Seq<T>(string name, GameObject parent, float x, float y, params string[] childNames) where T : ObjectSequence, new() =>
+            SeqOn<T>(Obj(name, parent, x, y), childNames);
+
+        /// <summary>Makes an existing object a sequence of new children of these names, showing the first.</summary>
+        public static T SeqOn<T>(GameObject go, params string[] childNames) where T : ObjectSequence, new()
         {
-            T seq = Add<T>(name, parent, x, y);
-            seq.children = childNames.Select(child => Obj(child, seq.gameObject)).ToArray();
+            T seq = go.AddComponent<T>();
+            seq.children = childNames.Select(child => Obj(child, go)).ToArray();
             seq.setCurrentChildIndex(0);
             return seq;
         }

@@ -36,13 +36,7 @@ namespace Player
         {
             DinoEgg egg = Seq<DinoEgg>("Egg", null, 0, 0, "NumberEgg", "LetterEgg", "ShapeEgg");
             string[][] marks = { Numbers(1, 9), new[] { "A", "B", "C", "D", "E" }, new[] { "Circle", "Square", "Triangle", "Star" } };
-            ObjectSequence[] kinds = Row(3, i =>
-            {
-                ObjectSequence kind = egg.children[i].AddComponent<ObjectSequence>();
-                kind.children = Row(marks[i].Length, m => Obj(marks[i][m], egg.children[i]));
-                kind.setCurrentChildIndex(0);
-                return kind;
-            });
+            ObjectSequence[] kinds = Row(3, i => SeqOn<ObjectSequence>(egg.children[i], marks[i]));
             (egg.Number, egg.Letter, egg.Shape) = (kinds[0], kinds[1], kinds[2]);
             egg.border = Obj("Border", egg.gameObject, active: false);
             return egg;

@@ -28,12 +28,7 @@ namespace Player
         {
             ClickableShape card = Add<ClickableShape>(name, null, x, y);
             card.shapeSet = Seq("Shapes", card.gameObject, 0, 0, shapes);
-            foreach (GameObject shape in card.shapeSet.children)
-            {
-                ObjectSequence kinds = shape.AddComponent<ObjectSequence>();
-                kinds.children = new[] { Obj("picture_1" + shape.name, shape), Obj("word_2" + shape.name, shape) };
-                kinds.setCurrentChildIndex(0);
-            }
+            foreach (GameObject shape in card.shapeSet.children) SeqOn<ObjectSequence>(shape, "picture_1" + shape.name, "word_2" + shape.name);
             card.shapeFront = Add<SpriteRenderer>("Cover", card.gameObject);
             return card;
         }

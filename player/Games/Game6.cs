@@ -31,12 +31,7 @@ namespace Player
         private static ObjectSequence Shape(string name, GameObject parent, float x)
         {
             ObjectSequence shape = Seq(name, parent, x, 0, "Circle", "Square", "Triangle");
-            foreach (GameObject type in shape.children)
-            {
-                ObjectSequence kinds = type.AddComponent<ObjectSequence>();
-                kinds.children = new[] { Obj("Red", type), Obj("Blue", type), Obj("Green", type) };
-                kinds.setCurrentChildIndex(0);
-            }
+            foreach (GameObject type in shape.children) SeqOn<ObjectSequence>(type, "Red", "Blue", "Green");
             return shape;
         }
     }

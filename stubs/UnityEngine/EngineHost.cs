@@ -80,7 +80,7 @@ namespace UnityEngine
             return obj;
         }
 
-        public static IEnumerable<GameObject> Roots => objects.Where(go => go.InPlay && go.transform.parent == null && go.activeSelf);
+        public static IEnumerable<GameObject> Roots => objects.Where(go => go.Running && go.transform.parent == null);
 
         public static void Clear()
         {
@@ -109,7 +109,7 @@ namespace UnityEngine
 
         internal static void WakeUp(GameObject root)
         {
-            if (loading || !root.InPlay || !root.activeInHierarchy) return;
+            if (loading || !root.Running) return;
             foreach (Component c in root.GetComponentsInChildren<Component>())
             {
                 if (c.awoken || !c) continue;
@@ -121,8 +121,7 @@ namespace UnityEngine
         private static void Frame()
         {
             now += FrameTime;
-            Component[] live = objects.Where(go => go.InPlay && go.activeInHierarchy)
-                .SelectMany(go => go.components).ToArray();
+            Component[] live = objects.Where(go => go.Running).SelectMany(go => go.components).ToArray();
             foreach (Component c in live)
             {
                 if (c.started || !c) continue;

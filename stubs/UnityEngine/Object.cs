@@ -115,7 +115,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return EngineHost.objects.Where(go => go.InPlay && go.activeInHierarchy)
+            return EngineHost.objects.Where(go => go.Running)
                 .SelectMany(go => go.components).OfType<T>().ToArray();
         }
     }
@@ -139,6 +139,9 @@ namespace UnityEngine
 
         // in the scene (not a prefab kept as an asset) and not destroyed
         internal bool InPlay => Alive && (transform.parent == null ? !isAsset : transform.parent.gameObject.InPlay);
+
+        // in play and active: what gets messages and is found
+        internal bool Running => InPlay && activeInHierarchy;
 
         internal void Attach(Component c)
         {
@@ -187,7 +190,7 @@ namespace UnityEngine
 
         public static GameObject Find(string path)
         {
-            return EngineHost.objects.FirstOrDefault(go => go.InPlay && go.activeInHierarchy && go.IsAt(path));
+            return EngineHost.objects.FirstOrDefault(go => go.Running && go.IsAt(path));
         }
     }
 
