@@ -177,11 +177,11 @@ namespace UnityEngine
             found.AddRange(go.components.OfType<T>());
             foreach (Transform child in go.transform.children)
             {
-                if (includeInactive || child.gameObject.activeSelf) Collect(child.gameObject, includeInactive, found);
+                if (includeInactive || child.gameObject.activeInHierarchy) Collect(child.gameObject, includeInactive, found);
             }
         }
 
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
         public string Path => transform.parent == null ? name : transform.parent.gameObject.Path + "/" + name;
 

@@ -80,7 +80,7 @@ namespace Games.Game14
 
         private void RandomizerColors()
         {
-            Randomizer randomizer = new Randomizer(globe.children[1].GetComponentInChildren<ObjectSequence>().children);
+            Randomizer randomizer = new Randomizer(globe.children[1].GetComponentInChildren<ObjectSequence>(true).children);
             int[] indexes = new int[4];
             for (int i = 0; i < 4; i++)
             {
