@@ -33,8 +33,14 @@ namespace Tests
         public void ObjectSubstractionCalcGameIsWonByTypingTheResults()
         {
             var play = new Play("ObjectSubstractionCalcGame");
+            int round = 0;
             GameResult result = play.Until(5, () =>
             {
+                if (round++ > 0)
+                {
+                    play.Click("Check");
+                    Assert.Equal(4 - round, Lives());
+                }
                 int first = Find<ObjectSequenceNumberDisplay>("FirstTerm").currentNumber, second = Find<ObjectSequenceNumberDisplay>("SecondTerm").currentNumber;
                 Assert.Equal(second, Count("Line(Clone)"));
                 play.Click("Key9", "Erase");

@@ -211,6 +211,7 @@ namespace Games.Game10
             firstTerm.currentNumber = _calc.FirstTerm;
             secondTerm.currentNumber = _calc.SecondTerm;
 
+            resultTerm.currentNumber = 0;
             resultTerm.gameObject.SetActive(false);
 
             objRandom.getRandom();
