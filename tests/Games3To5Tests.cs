@@ -34,6 +34,7 @@ namespace Tests
             Assert.False(Shown("BottomNumber") || Shown("Check"));
             GameResult result = play.Until(4, () =>
             {
+                Assert.False(Shown("Check"));
                 int top = (int)Find<ObjectSequence>("TopNumber").CurrentChildIndex + 1;
                 for (int i = top; i < 10; i++) play.Click("Up");
                 Assert.Equal(10, Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith("Symbol") && t.gameObject.activeSelf));

@@ -175,6 +175,7 @@ namespace Games.Game4
             topNumber.setCurrentChildIndex(currentCalc.firstTerm - 1);
             bottomNumber.setCurrentChildIndex(0);
             bottomNumber.gameObject.SetActive(false);
+            checkButton.SetActive(false);
 
             character.setRandomCurrentChildIndex();
 
