@@ -14,6 +14,10 @@ namespace Tests
         public void FruitCalcGameIsWonByPickingTheResult()
         {
             var play = new Play("FruitCalcGame");
+            play.Wait(0.3f);
+            float alpha = Find<SpriteRenderer>("Cursor").color.a;
+            play.Wait(0.5f);
+            Assert.Equal((1f, 0f), (alpha, Find<SpriteRenderer>("Cursor").color.a));
             GameResult result = play.Until(5, () =>
             {
                 int first = (int)Find<ObjectSequence>("FirstTerm").CurrentChildIndex, second = (int)Find<ObjectSequence>("SecondTerm").CurrentChildIndex;

@@ -21,6 +21,7 @@ namespace Player
             game.badFXClip = Clip("bad");
             game.starsFX = Stars();
             game.blinker = Game10.Cursor(3, 3);
+            game.blinker.blink = true;
             game.AnswerButtons = Row(3, i => Seq("Answer" + (i + 1), null, -3 + i * 3, -4, Numbers(0, 10)));
             foreach (ObjectSequence button in game.AnswerButtons) button.gameObject.AddComponent<ObjectResetter>();
             ObjectSequence first = Seq("FirstTerm", null, -3, 3, Numbers(0, 10)), second = Seq("SecondTerm", null, -1, 3, Numbers(0, 10));
