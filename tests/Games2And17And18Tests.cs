@@ -3,6 +3,7 @@ using System.Linq;
 using EduUtils.GameUtil;
 using EduUtils.Visual;
 using Games.Game2;
+using Games.Game18;
 using Scripts.Interface;
 using UnityEngine;
 using Xunit;
@@ -51,7 +52,8 @@ namespace Tests
         public void SeasonsGameIsWonByFollowingTheSpokenSteps()
         {
             var play = new Play("SeasonsGame");
-            GameResult result = play.Until(3, () =>
+            Find<SeasonsGame>("SeasonsGame").toAsk = 4; // one more than the scene's levels: the first comes again
+            GameResult result = play.Until(4, () =>
             {
                 string start = UnityEngine.Object.FindObjectsOfType<Transform>().Single(t => t.name == "Arrow(Clone)").parent.name;
                 int row = start[4] - '0', column = start[6] - '0';

@@ -143,12 +143,14 @@ namespace Games.Game18
                 for (int j = 0; j < _grid[i].elements.Length; j++)
                 {
                     _grid[i][j].setCurrentChildIndex(0);
-                    _grid[i][j].gameObject.AddComponent<WayCellMouseEventSystem>().MouseEvent += OnWayCellClick;
+                    if (!_grid[i][j].GetComponent<WayCellMouseEventSystem>())
+                        _grid[i][j].gameObject.AddComponent<WayCellMouseEventSystem>().MouseEvent += OnWayCellClick;
                 }
             }
             foreach (WayCell wCell in currentLevelWay)
             {
                 wCell.setCurrentChildIndex(0);
+                wCell.used = false;
             }
 
             currentLevelWay[currentCellIndex].setCurrentChildIndex(1);
@@ -304,7 +306,7 @@ namespace Games.Game18
             }
             else
             {
-                currentLevelIndex++;
+                currentLevelIndex = (currentLevelIndex + 1) % gridWayLevels.Length;
                 FSCreen.FadeInOut(0.7f, 0.5f);
             }
         }
