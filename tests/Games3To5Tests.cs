@@ -21,6 +21,9 @@ namespace Tests
                 play.Click(cards[1], cards[2]).Wait(1);
                 Assert.All(cards, c => Assert.Equal(1, Find<ClickableShape>(c).shapeFront.color.a));
                 for (int pair = 0; pair < 3; pair++) play.Click(cards[2 * pair], cards[2 * pair + 1]).Wait(0.6f);
+                // a click while the fade covers the next round is ignored
+                play.Wait(1.2f).Click(cards[0]).Wait(0.3f);
+                Assert.True(play.Result() != null || Find<ClickableShape>(cards[0]).shapeFront.color.a == 1);
                 play.Wait(2);
             });
             Assert.Equal(GameOutcome.Win, result.outcome);

@@ -134,7 +134,10 @@ namespace Games.Game3
                         yield break;
                     }
                     else
-                    FSCreen.FadeInOut(0.7f, .5f);                    
+                    {
+                        FSCreen.FadeInOut(0.7f, .5f);
+                        yield break; // clicks come back when the fade is over
+                    }
                 }
             }
             else
