@@ -219,7 +219,7 @@ namespace Games.Game2
 
 			currentSelectedEggType = eggTypeRandom.getRandom(false);
 
-			spawnedGoodEggs = Random.Range(goodEggsMin, goodEggsMax);
+			spawnedGoodEggs = Random.Range(goodEggsMin, goodEggsMax + 1);
 
 			Randomizer randSpawnedEggs = new Randomizer(eggPrefab.children, false);
 			randSpawnedEggs.randomRule.addBlock(currentSelectedEggType); //blokkolni a keresett eggtpust
