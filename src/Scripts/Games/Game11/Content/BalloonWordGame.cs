@@ -105,6 +105,11 @@ namespace Games.Game11
                 {
                     Destroy(ballon.gameObject);
                 }
+                if (clickedCloud != null)
+                {
+                    clickedCloud.GetChild(0).gameObject.SetActive(false);
+                    clickedCloud = null;
+                }
                 
                 Ask();
             }
