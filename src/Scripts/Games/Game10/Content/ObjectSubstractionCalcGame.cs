@@ -133,7 +133,7 @@ namespace Games.Game10
                 {
                     canClick = false;
                     GoodFXSoundClip.Play();
-                    Instantiate(starsFX, Vector3.zero, transform.rotation).ParticleSystemDone += CrayonsCalcGame_ParticleSystemDone;
+                    Instantiate(starsFX, Vector3.zero, transform.rotation).ParticleSystemDone += ObjectSubstractionCalcGame_ParticleSystemDone;
                     for (int i = 0; i < _calc.getResult(); i++)
                     {
                         resultCrayonsArray[i].gameObject.SetActive(true);
@@ -162,7 +162,7 @@ namespace Games.Game10
             }
         }
 
-        private void CrayonsCalcGame_ParticleSystemDone(ParticleSystemEvent target)
+        private void ObjectSubstractionCalcGame_ParticleSystemDone(ParticleSystemEvent target)
         {
             asked += 1;
             if (asked < toAsk)

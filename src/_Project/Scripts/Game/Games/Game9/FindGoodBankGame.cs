@@ -162,7 +162,7 @@ namespace Games.Game9
                             canClick = false;
                             ParticleSystemCleaner ps = Instantiate(starsFX, Vector3.zero, transform.rotation);
 
-                            ps.ParticleSystemDone += CrayonsCalcGame_ParticleSystemDone;
+                            ps.ParticleSystemDone += FindGoodBankGame_ParticleSystemDone;
                         } else {
                             Ask();
                         }
@@ -186,7 +186,7 @@ namespace Games.Game9
             }
         }
 
-        private void CrayonsCalcGame_ParticleSystemDone(ParticleSystemEvent target)
+        private void FindGoodBankGame_ParticleSystemDone(ParticleSystemEvent target)
         {
             asked++;
             if (asked >= toAsk)
