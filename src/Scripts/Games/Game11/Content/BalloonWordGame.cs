@@ -215,15 +215,15 @@ namespace Games.Game11
         private void Swap(Transform t1, Transform t2)
         {
             canClick = false;
-            Vector3 yy = t1.position;
-            Vector3 zz = t2.position;
-            int cc = t1.GetSiblingIndex();
-            int rr = t2.GetSiblingIndex();
-            t1.transform.SetSiblingIndex(rr);
-            t2.transform.SetSiblingIndex(cc);
+            Vector3 position1 = t1.position;
+            Vector3 position2 = t2.position;
+            int siblingIndex1 = t1.GetSiblingIndex();
+            int siblingIndex2 = t2.GetSiblingIndex();
+            t1.transform.SetSiblingIndex(siblingIndex2);
+            t2.transform.SetSiblingIndex(siblingIndex1);
 
-            t1.transform.DOMove(zz, 0.25f);
-            t2.transform.DOMove(yy, 0.25f).OnComplete(() => {
+            t1.transform.DOMove(position2, 0.25f);
+            t2.transform.DOMove(position1, 0.25f).OnComplete(() => {
                 t1.GetChild(0).gameObject.SetActive(false);
                 t2.GetChild(0).gameObject.SetActive(false);
                 clickedCloud = null;
@@ -237,28 +237,28 @@ namespace Games.Game11
         }
         private void Ask()
         {
-            int nn = ballonObjectRandom.getRandom();
+            int objectIndex = ballonObjectRandom.getRandom();
             ballon = Instantiate(ballonPrefab);
 
             var os = ballon.GetComponentsInChildren<ObjectSequence>()[1];
-            os.setCurrentChildIndex(nn);
-            bool againShuffle = false;
+            os.setCurrentChildIndex(objectIndex);
+            bool shuffled = false;
 
-            while (!againShuffle)
+            while (!shuffled)
             {
-                againShuffle = true;
+                shuffled = true;
 
                 ArrayUtils.randomize(ref clouds);
                 for (int i = 0; i < clouds.Length; i++)
                 {
 
-                    clouds[i].setCurrentChildIndex(nn);
+                    clouds[i].setCurrentChildIndex(objectIndex);
                     clouds[i].CurrentChild.GetComponent<ObjectSequence>().setCurrentChildIndex(i);
                 }
 
                 if (IsGoodOrder())
                 {
-                    againShuffle = false;
+                    shuffled = false;
                 }
 
             }
