@@ -38,7 +38,7 @@ namespace Games.Game9
 
         private bool canClick = true;
         private int found;
-        private Randomizer characterRandomm;
+        private Randomizer characterRandom;
         private List<ObjectSequence> Characters = new List<ObjectSequence>();
 
         [Range(1,4)] public int toAsk;
@@ -68,7 +68,7 @@ namespace Games.Game9
             MouseEventSystem relistenMouse = relistenButton.AddComponent<MouseEventSystem>();
             relistenMouse.MouseEvent += DoRelisten;
 
-            characterRandomm = new Randomizer(charactersPrefab.children, true);
+            characterRandom = new Randomizer(charactersPrefab.children, true);
 
             Ask();
         }
@@ -148,7 +148,7 @@ namespace Games.Game9
                         Vector3 pos = new Vector3(x, y, 0);
 
                         spawnedCharacter = Instantiate(charactersPrefab);
-                        spawnedCharacter.setCurrentChildIndex(characterRandomm.getRandom(false));
+                        spawnedCharacter.setCurrentChildIndex(characterRandom.getRandom(false));
                         spawnedCharacter.transform.SetParent(target.transform);
 
                         Characters.Add(spawnedCharacter);
