@@ -78,7 +78,7 @@ namespace Games.Game14
             DoAsk();
         }
 
-        private void RandomizerColors()
+        private void RandomizeColors()
         {
             Randomizer randomizer = new Randomizer(globe.children[1].GetComponentInChildren<ObjectSequence>(true).children);
             int[] indexes = new int[4];
@@ -89,10 +89,10 @@ namespace Games.Game14
 
             for (int i = 1; i < globe.transform.childCount; i++)
             {
-                Transform globe = this.globe.transform.GetChild(i);
-                for (int x = 0; x < globe.childCount; x++)
+                Transform scoops = globe.transform.GetChild(i);
+                for (int x = 0; x < scoops.childCount; x++)
                 {
-                    globe.transform.GetChild(x).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex(indexes[x]);
+                    scoops.transform.GetChild(x).gameObject.GetComponent<ObjectSequence>().setCurrentChildIndex(indexes[x]);
 
                 }
             }
@@ -124,13 +124,12 @@ namespace Games.Game14
             if (type == MouseEventType.MOUSE_DOWN && canClick)
             {
                 int globId = int.Parse(currentObject.CurrentChild.name.Split('_')[0]);
-                int currentGobId = currentGlobIndex;
-                if (currentGobId == 0)
+                if (currentGlobIndex == 0)
                 {
                     return;
                 }
 
-                if (globId == currentGobId)
+                if (globId == currentGlobIndex)
                 {
                      //GOOD!
                     canClick = false;
@@ -206,7 +205,7 @@ namespace Games.Game14
         /// </summary>
         private void DoAsk()
         {
-            RandomizerColors();
+            RandomizeColors();
             //delete object instantiated
             if (currentObject)
             {
@@ -225,7 +224,7 @@ namespace Games.Game14
 
         private void PlayCurrentObjectClip()
         {
-            string objectName = ((string)currentObject.CurrentChild.name.Split('_')[1]).ToString();
+            string objectName = currentObject.CurrentChild.name.Split('_')[1];
             SoundClip clip = sManager.getLayerByName("VOICE").getSoundByName(objectName);
             if (!sManager.IsPlaying(clip))
             {
