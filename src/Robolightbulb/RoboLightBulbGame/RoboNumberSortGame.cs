@@ -193,8 +193,7 @@ namespace Games.Game5
             {
                 if (results[i] == -1)
                 {
-                    int j = (int)lightBulbs.Where(temp => !temp.isHidden && !results.Contains((int)temp.Number.CurrentChildIndex)).FirstOrDefault().Number.CurrentChildIndex;
-                    results[i] = j;
+                    results[i] = (int)lightBulbs.Where(temp => !temp.isHidden && !results.Contains((int)temp.Number.CurrentChildIndex)).FirstOrDefault().Number.CurrentChildIndex;
                 }
             }
             for (int i = 0; i < answerLightBulbs.Length; i++)
@@ -209,10 +208,10 @@ namespace Games.Game5
         {
             int[] results = new int[lightBulbs.Length];
 
-            EduUtils.GameUtil.Randomizer descendingNumbers = new EduUtils.GameUtil.Randomizer(0, 4, false);
-            EduUtils.GameUtil.Randomizer ascendingNumbers = new EduUtils.GameUtil.Randomizer(5, 8, false);
-            bool isAscending = UnityEngine.Random.value > .5f ? true : false;
-            int startingNumber = isAscending ? descendingNumbers.getRandom() : ascendingNumbers.getRandom();
+            EduUtils.GameUtil.Randomizer ascendingStarts = new EduUtils.GameUtil.Randomizer(0, 4, false);
+            EduUtils.GameUtil.Randomizer descendingStarts = new EduUtils.GameUtil.Randomizer(5, 8, false);
+            bool isAscending = UnityEngine.Random.value > .5f;
+            int startingNumber = isAscending ? ascendingStarts.getRandom() : descendingStarts.getRandom();
 
             for (int i = 0; i < lightBulbs.Length; i++)
             {
