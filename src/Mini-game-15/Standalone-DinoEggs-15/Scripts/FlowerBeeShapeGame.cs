@@ -127,15 +127,15 @@ namespace Games.Game17
         private IEnumerator DoBeeFlyAnim()
         {
             yield return new WaitForEndOfFrame();
-            float time = tCalc.calcTime(Bee.transform.position, currentShape.position);
+            float flyTime = tCalc.calcTime(Bee.transform.position, currentShape.position);
 
-            Vector3 pos = Bee.transform.localScale;
-            pos.x = currentShape.position.x < Bee.transform.position.x ? 1 : -1;
-            Bee.transform.localScale = pos;
+            Vector3 scale = Bee.transform.localScale;
+            scale.x = currentShape.position.x < Bee.transform.position.x ? 1 : -1;
+            Bee.transform.localScale = scale;
 
-            Bee.transform.DOMove(currentShape.position, time);
+            Bee.transform.DOMove(currentShape.position, flyTime);
 
-            yield return new WaitForSeconds(time);
+            yield return new WaitForSeconds(flyTime);
 
             SpriteRenderer[] sprites = currentShape.parent.parent.gameObject.GetComponentsInChildren<SpriteRenderer>();
 
@@ -163,7 +163,7 @@ namespace Games.Game17
         {
             indexes = new int[Flowers.Length];
 
-            int ii = 0;
+            int index = 0;
 
             foreach (GameObject curFlower in Flowers)
             {
@@ -173,8 +173,8 @@ namespace Games.Game17
                 flowerOBSs[1].setCurrentChildIndex(shapeRandom.getRandom(false));
 
                 flowerOBSs[0].CurrentChild.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += OnFlowerClick;
-                indexes[ii] = shapeRandom.randomRule.getLastBlock();
-                ii++;
+                indexes[index] = shapeRandom.randomRule.getLastBlock();
+                index++;
             }
 
             shapeRandom.randomRule.Reset();
@@ -194,7 +194,7 @@ namespace Games.Game17
         private void Ask()
         {
 
-            int toAsk = shapeRandom.getRandom(false);
+            shapeRandom.getRandom(false);
 
             ObjectSequence[] toAskFlowerOBS = Flowers[shapeRandom.randomRule.getLastBlock()].GetComponentsInChildren<ObjectSequence>();
 
