@@ -58,12 +58,10 @@ namespace Games.Game7
             sManager.addSounds(Clips,"VOICE");
 
             foreach (GameObject circle in answerCircle) {
-                MouseEventSystem mouseFeedback = circle.AddComponent<MouseEventSystem>();
-                mouseFeedback.MouseEvent += OnAnswerCircleClick;
+                circle.AddComponent<MouseEventSystem>().MouseEvent += OnAnswerCircleClick;
             }
 
-            MouseEventSystem mouseRelisten = relistenButton.AddComponent<MouseEventSystem>();
-            mouseRelisten.MouseEvent += DoRelisten;
+            relistenButton.AddComponent<MouseEventSystem>().MouseEvent += DoRelisten;
 
             imageRandom = new Randomizer(imagePrefab.children);
 
@@ -114,17 +112,17 @@ namespace Games.Game7
             Randomizer circlesRandomLet = new Randomizer(answerCircle);
             int selectedLetter = circlesRandomLet.getRandom(false);
 
-            ObjectSequence letters = answerCircle[(int)selectedLetter].GetComponentsInChildren<ObjectSequence>()[1];
+            ObjectSequence letters = answerCircle[selectedLetter].GetComponentsInChildren<ObjectSequence>()[1];
 
-            long[] lvlSP = { 15, 31, 32, 34 };
+            long[] twoLetterImages = { 15, 31, 32, 34 };
             askString = "";
-            char[] _char = spawnedImage.CurrentChild.name.ToCharArray();
+            char[] imageNameChars = spawnedImage.CurrentChild.name.ToCharArray();
 
-			if (Array.IndexOf(lvlSP, spawnedImage.CurrentChildIndex) != -1) {
-                askString = _char[0].ToString() + _char[1].ToString();
+			if (Array.IndexOf(twoLetterImages, spawnedImage.CurrentChildIndex) != -1) {
+                askString = imageNameChars[0].ToString() + imageNameChars[1].ToString();
             }
             else {
-                askString = _char[0].ToString();
+                askString = imageNameChars[0].ToString();
             }
 
             var gObj = letters.children.Where(e => e.name == askString).FirstOrDefault();
@@ -145,7 +143,7 @@ namespace Games.Game7
                 var circleSequence = answerCircle[i].GetComponentsInChildren<ObjectSequence>()[0];
                 circleSequence.setCurrentChildIndex(rBodyLetters.getRandom(false));                    
                  
-                if (i != (int)selectedLetter) {
+                if (i != selectedLetter) {
                     var let = answerCircle[i].GetComponentsInChildren<ObjectSequence>()[1];
 
                     let.setCurrentChildIndex(rHeadLetters.getRandom(false));
@@ -168,9 +166,7 @@ namespace Games.Game7
                         RegisterAnswer(true, target);
                         canClick = false;
 
-                        ParticleSystemCleaner ps = Instantiate(starsFX, spawnPosition.position, transform.rotation);
-
-                        ps.ParticleSystemDone += BubuImageLetterGame_ParticleSystemDone;
+                        Instantiate(starsFX, spawnPosition.position, transform.rotation).ParticleSystemDone += BubuImageLetterGame_ParticleSystemDone;
 
                         Debug.Log("GOOD!");
                         GoodFXSoundClip.Play();
