@@ -71,8 +71,7 @@ namespace Games.Game10
             simpleCalc.Configure();
             keyboard.MathKeyPressed += Keyboard_MathKeyPressed;
 
-            var mesx = checkButton.AddComponent<MouseEventSystem>();
-            mesx.MouseEvent += DoCheck;
+            checkButton.AddComponent<MouseEventSystem>().MouseEvent += DoCheck;
 
 
             FSCreen = FadeScreen.CreateFadeScreen(FadeState.INVISIBLE, "foreground9");

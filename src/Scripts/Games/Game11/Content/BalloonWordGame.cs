@@ -78,16 +78,13 @@ namespace Games.Game11
 
             foreach (var item in clouds)
             {
-                var mes = item.gameObject.AddComponent<SequenceMouseEvent>();
-                mes.MouseEvent += OnCloudClick;
+                item.gameObject.AddComponent<SequenceMouseEvent>().MouseEvent += OnCloudClick;
             }
 
-            var mes1 = relistenButton.AddComponent<MouseEventSystem>();
-            mes1.MouseEvent += DoRelisten;
+            relistenButton.AddComponent<MouseEventSystem>().MouseEvent += DoRelisten;
 
 
-            var mesx = checkButton.AddComponent<MouseEventSystem>();
-            mesx.MouseEvent += DoCheck;
+            checkButton.AddComponent<MouseEventSystem>().MouseEvent += DoCheck;
 
             Ask();
 

@@ -35,8 +35,7 @@ namespace Games.Game12
         {
             foreach (var item in rightGlasses)
             {
-                var mes = item.AddComponent<EduUtils.Events.MouseEventSystem>();
-                mes.MouseEvent += OnGlassClick;
+                item.AddComponent<EduUtils.Events.MouseEventSystem>().MouseEvent += OnGlassClick;
             }
             rightMass = 0;
         }

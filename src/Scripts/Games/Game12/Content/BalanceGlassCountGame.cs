@@ -69,8 +69,7 @@ namespace Games.Game12
 
             foreach (var item in glasses)
             {
-                var mes = item.AddComponent<MouseEventSystem>();
-                mes.MouseEvent += OnGlassClick;
+                item.AddComponent<MouseEventSystem>().MouseEvent += OnGlassClick;
             }
             FSCreen = FadeScreen.CreateFadeScreen(FadeState.INVISIBLE, "foreground9");
             FSCreen.FadeEvent += FSCreen_FadeEvent;
@@ -78,8 +77,7 @@ namespace Games.Game12
 
             balance.OnGlassReturn += Balance_OnGlassReturn;
 
-            var mesx = checkButton.AddComponent<MouseEventSystem>();
-            mesx.MouseEvent += DoCheck;
+            checkButton.AddComponent<MouseEventSystem>().MouseEvent += DoCheck;
 
             questionRandom = new EduUtils.GameUtil.Randomizer(0, 2, true);
             Ask();

@@ -99,9 +99,7 @@ namespace Games.Game6
                         qMark.SetActive(false);
                         askedShape.gameObject.SetActive(true);
 
-                        ParticleSystemCleaner ps = Instantiate(starsFX, Vector3.zero, transform.rotation);
-
-                        ps.ParticleSystemDone += LogicShapeGame_ParticleSystemDone;
+                        Instantiate(starsFX, Vector3.zero, transform.rotation).ParticleSystemDone += LogicShapeGame_ParticleSystemDone;
 
                         robo.setCurrentChildIndex(1);
 

@@ -57,8 +57,7 @@ namespace Games.Game8
 
             keyboard.MathKeyPressed += Keyboard_MathKeyPressed;
 
-            MouseEventSystem mouseFeedback = checkButton.AddComponent<MouseEventSystem>();
-            mouseFeedback.MouseEvent += DoCheck;
+            checkButton.AddComponent<MouseEventSystem>().MouseEvent += DoCheck;
 
             FSCreen = FadeScreen.CreateFadeScreen(FadeState.INVISIBLE, "foreground9");
             FSCreen.FadeEvent += FSCreen_FadeEvent;
@@ -102,9 +101,7 @@ namespace Games.Game8
                         Debug.Log("GOOD!");
                         GoodFXSoundClip.Play();
 
-                        ParticleSystemCleaner ps = Instantiate(starsFX, Vector3.zero, transform.rotation);
-
-                        ps.ParticleSystemDone += CrayonsCalcGame_ParticleSystemDone;
+                        Instantiate(starsFX, Vector3.zero, transform.rotation).ParticleSystemDone += CrayonsCalcGame_ParticleSystemDone;
 
                         Show(resultCrayonsArray, _calc.getResult());
                     }

@@ -61,12 +61,10 @@ namespace Games.Game9
 
             foreach (GameObject b in banks)
             {
-                MouseEventSystem mouseFeedback = b.AddComponent<MouseEventSystem>();
-                mouseFeedback.MouseEvent += OnBankClick;
+                b.AddComponent<MouseEventSystem>().MouseEvent += OnBankClick;
             }
 
-            MouseEventSystem relistenMouse = relistenButton.AddComponent<MouseEventSystem>();
-            relistenMouse.MouseEvent += DoRelisten;
+            relistenButton.AddComponent<MouseEventSystem>().MouseEvent += DoRelisten;
 
             characterRandom = new Randomizer(charactersPrefab.children, true);
 
@@ -160,9 +158,7 @@ namespace Games.Game9
 
                         if(found >= 2) {
                             canClick = false;
-                            ParticleSystemCleaner ps = Instantiate(starsFX, Vector3.zero, transform.rotation);
-
-                            ps.ParticleSystemDone += FindGoodBankGame_ParticleSystemDone;
+                            Instantiate(starsFX, Vector3.zero, transform.rotation).ParticleSystemDone += FindGoodBankGame_ParticleSystemDone;
                         } else {
                             Ask();
                         }
