@@ -234,8 +234,7 @@ namespace Games.Game4
             {
                 int firstTerm = i;
                 int secondTerm = sum - i;
-                CastleCalc tmpCalc = new CastleCalc(firstTerm, secondTerm);
-                calc[i] = tmpCalc;
+                calc[i] = new CastleCalc(firstTerm, secondTerm);
             }
             return calc;
         }

@@ -121,8 +121,7 @@ namespace Games.Game12
                 balanceGlassCountRandom.randomRule.Reset();
             }
 
-            int qType = questionRandom.getRandom();
-            questionType = (QuestionType)qType;
+            questionType = (QuestionType)questionRandom.getRandom();
 
             int count = new Randomizer(4, 6, false).getRandom();
 
@@ -194,7 +193,7 @@ namespace Games.Game12
 
         }
 
-        private void BalanceGlassCountGame_ParticleSystemDone(global::EduUtils.Events.ParticleSystemEvent target)
+        private void BalanceGlassCountGame_ParticleSystemDone(ParticleSystemEvent target)
         {
 
             asked++;

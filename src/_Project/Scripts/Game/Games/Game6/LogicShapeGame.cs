@@ -201,8 +201,7 @@ namespace Games.Game6
                 {
                     int shapeType = shapeRandom.getRandom(false);
                     int shapeSubtype = shapeSubtypeRandom[shapeType].getRandom(false);
-                    string formattedShape = shapeType.ToString() + shapeSubtype.ToString();
-                    chain[i] = formattedShape;
+                    chain[i] = shapeType.ToString() + shapeSubtype.ToString();
                 }
 
                 chainId = string.Join(",", chain);

@@ -144,7 +144,7 @@ namespace Games.Game16
                 else if (IsUniqueBadAnswer(target))
                 {
                     //wrong answer
-                    if (lifeHUD.decreaseLifes() > 0f)
+                    if (lifeHUD.decreaseLifes() > 0)
                     {
                         RegisterAnswer(false, target);
                         BadFXSoundClip.Play();

@@ -119,7 +119,7 @@ namespace Games.Game13
                 {
                     //неправильный ответ 
                     //wrong answer
-                    if (lifeHUD.decreaseLifes() > 0f)
+                    if (lifeHUD.decreaseLifes() > 0)
                     {
                         RegisterAnswer(false, target);
                         BadFXSoundClip.Play();

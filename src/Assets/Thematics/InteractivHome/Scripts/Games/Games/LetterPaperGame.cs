@@ -108,7 +108,7 @@ namespace Games.Game15
                 } else if (IsUniqueBadAnswer(target))
                 {
                     //wrong answer
-                    if (lifeHUD.decreaseLifes() > 0f)
+                    if (lifeHUD.decreaseLifes() > 0)
                     {
                         RegisterAnswer(false, target);
                         mouseMouth.setCurrentChildIndex(2);
