@@ -159,7 +159,7 @@ namespace Games.Game6
             Debug.Log(ArrayUtils.ArrayToString(chain));
             DrawChain(chain);
 
-            Randomizer shapeToRemove = new Randomizer(chain.Length == 2 ? 3 : 4, 5);
+            Randomizer shapeToRemove = new Randomizer(chain.Length == minChainLength ? 3 : 4, 5);
             askedShape  = logicShapes[shapeToRemove.getRandom(false)];
             askedShape.gameObject.SetActive(false);
 

@@ -193,7 +193,7 @@ namespace Games.Game16
             all.AddRange(answers);
             int toAdd = 3;
             //Создаем другой рандомайзер
-            Randomizer randomize = new Randomizer(2, 8);
+            Randomizer randomize = new Randomizer(MIN, MAX);
             // добавляем 1 и 2 из толькол что созданного рандомайзера, и добавил последнюю цифру из мейн рандомайзера
             randomize.randomRule.addBlock(answers[0]);
             randomize.randomRule.addBlock(answers[1]);
