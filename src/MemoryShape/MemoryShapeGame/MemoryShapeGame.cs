@@ -36,7 +36,7 @@ namespace Games.Game3
         private FadeScreen FSCreen;
         private int found;
         private SoundClip matchSound;
-        private const int TO_FOUND = 3;
+        private const int TO_FIND = 3;
 
         public void Start()
         {
@@ -122,7 +122,7 @@ namespace Games.Game3
                 firstSelected = null;
                 secondSelected = null;
 
-                if (found >= TO_FOUND)
+                if (found >= TO_FIND)
                 {
                     Debug.Log("Match Done!");
                     found = 0;
@@ -155,9 +155,9 @@ namespace Games.Game3
         private void ShowLevel()
         {
             ArrayUtils.randomize(ref shapes);           
-            ClickableShape[] toFind = new ClickableShape[TO_FOUND];
+            ClickableShape[] toFind = new ClickableShape[TO_FIND];
             
-            for (int i = 0; i < TO_FOUND; i++)
+            for (int i = 0; i < TO_FIND; i++)
             {
                 shapes[i].shapeSet.setCurrentChildIndex(shapeChildRandom.getRandom());
                 shapes[i].shapeSet.CurrentChild.GetComponent<ObjectSequence>().setCurrentChildIndex(0);
